@@ -1,0 +1,29 @@
+using System.CodeDom.Compiler;
+using System.Data.Entity.Infrastructure;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Resources;
+
+namespace XamlFiddle.DataLayer
+{
+    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
+    public sealed partial class InitialCreate : DbMigration, IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(InitialCreate));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202409221229371_InitialCreate"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}
