@@ -25,13 +25,10 @@ namespace XamlFiddle.Example
             });
             Console.WriteLine("Saved: " + saved.Key);
 
-            UnitOfWork.ExecuteWithoutSave(uw =>
-            {
-                Console.WriteLine("Opened or selected: " + string.Join(", ", uw.XamlFiddleItemRepository.GetOpenedOrSelectedItems().Select(i => i.Title)));
-                Console.WriteLine("Opened: " + string.Join(", ", uw.XamlFiddleItemRepository.GetOpenedItems().Select(i => i.Title)));
-                Console.WriteLine("Revisions, newest first: " + string.Join(", ", uw.XamlRevisionRepository.GetByXamlId(openedId).Select(r => r.Xaml)));
-                return 0;
-            });
+            Console.WriteLine(UnitOfWork.ExecuteWithoutSave(uw => string.Join("\n",
+                "Opened or selected: " + string.Join(", ", uw.XamlFiddleItemRepository.GetOpenedOrSelectedItems().Select(i => i.Title)),
+                "Opened: " + string.Join(", ", uw.XamlFiddleItemRepository.GetOpenedItems().Select(i => i.Title)),
+                "Revisions, newest first: " + string.Join(", ", uw.XamlRevisionRepository.GetByXamlId(openedId).Select(r => r.Xaml)))));
 
             var failed = UnitOfWork.Execute(uw => uw.XamlFiddleItemRepository.Create(new XamlFiddleItem { Id = Guid.NewGuid().ToString(), Title = "", CsharpCode = "//" }));
             Console.WriteLine("Saved with an empty title: " + failed.Key);

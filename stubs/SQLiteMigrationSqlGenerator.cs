@@ -1,6 +1,5 @@
-// Stand-in for the System.Data.SQLite.EF6.Migrations package, which no registry serves here: writes
-// SQLite SQL for the operations that the data layer's migrations, EF's automatic migration and its
-// history table use, and for no others.
+// Stand-in for the System.Data.SQLite.EF6.Migrations package, which is not served here: SQLite SQL for
+// the operations that the migrations, EF's automatic migration and its history table use.
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.Entity.Core.Common;
@@ -49,7 +48,7 @@ namespace System.Data.SQLite.EF6.Migrations
             return column.IsNullable == false ? sql + " NOT NULL" + (added ? " DEFAULT " + Literal(column.ClrDefaultValue) : "") : sql;
         }
 
-        // A MigrationStatement holds text alone, so the history rows' values go in as literals.
+        // A MigrationStatement holds text alone, so history rows' values go in as literals.
         private static string Inline(DbCommand command)
         {
             return Regex.Replace(command.CommandText, @"@\w+", m => Literal(command.Parameters[m.Value].Value));

@@ -18,8 +18,7 @@ namespace XamlFiddle.Tests
             AppDomain.CurrentDomain.SetData("DataDirectory", Directory.CreateTempSubdirectory().FullName);
         }
 
-        // EF initializes a database once a process for each connection string; each test's new
-        // database is initialized here as the process's first UnitOfWork does.
+        // EF initializes a database once a process per connection string, as the first UnitOfWork does.
         private static void Initialize()
         {
             new XamlFiddleDbContext().Database.Initialize(true);
@@ -48,11 +47,14 @@ namespace XamlFiddle.Tests
         [Fact]
         public void OlderDatabaseIsUpgraded()
         {
-            var migrator = new DbMigrator(new Configuration());
+            Initialize();
+            Save(Item("old"));
+            var migrator = new DbMigrator(new Configuration { AutomaticMigrationDataLossAllowed = true });
             migrator.Update("AddNewColumnDataSourceConnectionString");
             Initialize();
 
             Assert.True(Save(Item("a", opened: true)));
+            Assert.Equal(new[] { "old" }, Query("SELECT Id FROM XamlFiddleItems WHERE NOT IsOpened"));
             var applied = migrator.GetDatabaseMigrations().Reverse().Select(m => m.Substring(16));
             Assert.Equal(new[] { "InitialCreate", "AddNewColumnDataSourceConnectionString", "AddNewColumnFilePathInSysToXamlFiddleItemTable", "AutomaticMigration" }, applied);
         }
