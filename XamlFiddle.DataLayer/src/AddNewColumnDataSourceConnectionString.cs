@@ -8,8 +8,7 @@ namespace XamlFiddle.DataLayer
         public override void Up()
         {
             // Nullable, so rows saved before this column existed hold null.
-            AddColumn("dbo.XamlFiddleItems", "DataSourceConnectionString", c => c.String(maxLength: 2147483647
-            ));
+            AddColumn("dbo.XamlFiddleItems", "DataSourceConnectionString", c => c.String(maxLength: int.MaxValue));
         }
 
         public override void Down()

@@ -8,7 +8,7 @@ namespace XamlFiddle.DataLayer
         public override void Up()
         {
             // Nullable, so earlier items get null instead of a path.
-            AddColumn("dbo.XamlFiddleItems", "FilePathInSys", c => c.String(maxLength: 2147483647));
+            AddColumn("dbo.XamlFiddleItems", "FilePathInSys", c => c.String(maxLength: int.MaxValue));
         }
 
         public override void Down()

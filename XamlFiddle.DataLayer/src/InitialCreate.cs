@@ -1,7 +1,6 @@
 using System;
 using System.Data.Entity.Migrations;
-using System.
-Linq;
+using System.Linq;
 
 namespace XamlFiddle.DataLayer
 {
@@ -20,8 +19,8 @@ namespace XamlFiddle.DataLayer
                         LastSaved = c.Boolean(nullable: false),
                         IsPublic = c.Boolean(nullable: false),
                         Compiler = c.Int(nullable: false),
-                        Xaml = c.String(maxLength: 2147483647),
-                        CsharpCode = c.String(nullable: false, maxLength: 2147483647),
+                        Xaml = c.String(maxLength: int.MaxValue),
+                        CsharpCode = c.String(nullable: false, maxLength: int.MaxValue),
                     })
                 .PrimaryKey(t => t.Id);
             
