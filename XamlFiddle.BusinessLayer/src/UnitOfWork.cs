@@ -43,8 +43,7 @@ namespace XamlFiddle.BusinessLayer
         {
             using (var uw = new UnitOfWork(new XamlFiddleDbContext()))
             {
-                var result = fn.Invoke(uw);
-                return result;
+                return fn.Invoke(uw);
             }
         }
 
