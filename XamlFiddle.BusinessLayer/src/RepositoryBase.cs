@@ -55,7 +55,6 @@ namespace XamlFiddle.BusinessLayer
             // OrderBy on a constant gives Entity Framework an ordered query, which it requires
             // before Skip; without it Skip throws at execution.
             IQueryable<T> q = _dbContext.Set<T>()
-                .Select(t => t)
                 .OrderBy(s => 0);
 
             if (skip != null)
